@@ -35,9 +35,9 @@ public class MouseClickReceiver : MonoBehaviour
 	public void SetDelegate
 	(
 		System.Action<int> theMouseClickSignal,
-		System.Action theMouseStaySignal,
-		System.Action<bool> theMouseEnterSignal,
-		System.Action<int> theMouseHoldSignal
+		System.Action theMouseStaySignal = null,
+		System.Action<bool> theMouseEnterSignal = null,
+		System.Action<int> theMouseHoldSignal = null
 	)
 	{
 		if(theMouseClickSignal == null)
