@@ -17,6 +17,13 @@ public class JobTests : GameTest
 		return Regex.Match(theScreen, @"timer (\S+)").Groups[1].Value;
 	}
 
+	//ゲームが TIME OUT で終わった画面
+	private static void AssertTimedOut(string theScreen)
+	{
+		Assert.Contains("timer blank\nTIME OUT\nbowls 0 0 0 0\nsounds timeout", theScreen);
+		Assert.Contains("Start:on", theScreen);
+	}
+
 	[Fact]
 	public void Launch_ShowsTitleThenEnablesAllButtons()
 	{
@@ -68,9 +75,8 @@ public class JobTests : GameTest
 		Assert.Contains("tries 0", aScreen);
 		Do("click StartButton");
 		int anOdd = Odd(Bowls(WaitForRound()));
-		Do("click Bowl_" + anOdd, "wait 0.1", "show");
-		aScreen = Do("click Bowl_" + (anOdd + 1) % 4, "click StartButton", "wait 0.2", "show");
-		Assert.DoesNotContain("fail", aScreen);
+		aScreen = Do("click Bowl_" + anOdd, "click Bowl_" + (anOdd + 1) % 4, "click StartButton", "wait 0.2", "show");
+		Assert.Contains("sounds hit\n", aScreen);
 		Assert.Contains("tries 9", Do("wait 0.5", "show"));
 	}
 
@@ -93,9 +99,8 @@ public class JobTests : GameTest
 			Pick(false);
 		}
 		aScreen = Do("wait 1.5", "show");
-		Assert.Contains("sounds timeout", aScreen);
-		Assert.Contains("tries 15, timer blank\nTIME OUT", aScreen);
-		Assert.Contains("Start:on", aScreen);
+		AssertTimedOut(aScreen);
+		Assert.Contains("tries 15,", aScreen);
 		Assert.DoesNotContain("record panel", aScreen);
 	}
 
@@ -106,11 +111,7 @@ public class JobTests : GameTest
 		Do("click StartButton");
 		WaitForRound();
 		Assert.Equal("899.9", Timer(Do("wait 899.9", "show")));
-		string aScreen = Do("wait 0.2", "show");
-		Assert.Contains("timer blank\nTIME OUT", aScreen);
-		Assert.Contains("bowls 0 0 0 0", aScreen);
-		Assert.Contains("sounds timeout", aScreen);
-		Assert.Contains("Start:on", aScreen);
+		AssertTimedOut(Do("wait 0.2", "show"));
 	}
 
 	[Fact]
@@ -120,9 +121,7 @@ public class JobTests : GameTest
 		Do("click StartButton");
 		WaitForRound();
 		string aScreen = Do("wait 1", "click QuitButton", "wait 0.1", "show");
-		Assert.Contains("timer blank\nTIME OUT", aScreen);
-		Assert.Contains("bowls 0 0 0 0", aScreen);
-		Assert.Contains("sounds timeout", aScreen);
+		AssertTimedOut(aScreen);
 		Assert.Contains("buttons Start:on Record:on Audio:on WinSize:on Help:on Quit:on", aScreen);
 		Do("wait 1");
 		Assert.False(itsPlayer.hasEnded);

@@ -197,7 +197,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Wake(MonoBehaviour theBehaviour)
+		private static void Wake(MonoBehaviour theBehaviour)
 		{
 			if (!theBehaviour.isAwake)
 			{
@@ -269,14 +269,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Enabled(Behaviour theBehaviour)
-		{
-			if (theBehaviour is MonoBehaviour aBehaviour && aBehaviour.isAwake && aBehaviour.gameObject.activeInHierarchy)
-			{
-				Call(aBehaviour, aBehaviour.enabled ? "OnEnable" : "OnDisable");
-			}
-		}
-
 		internal static void Destroy(Object theObject)
 		{
 			if (!theObject)
@@ -325,7 +317,7 @@ namespace UnityEngine
 		}
 
 		//スクリプトのメッセージ用メソッド（private も含む、引数は0か1個）
-		internal static MethodInfo FindMethod(Type theType, string theName)
+		private static MethodInfo FindMethod(Type theType, string theName)
 		{
 			if (!itsMethods.TryGetValue((theType, theName), out MethodInfo aResult))
 			{

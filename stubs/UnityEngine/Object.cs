@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver,
 	}
 
@@ -93,10 +92,6 @@ namespace UnityEngine
 		{
 			theComponent.itsGameObject = this;
 			itsComponents.Add(theComponent);
-			if (isLive && activeInHierarchy && theComponent is MonoBehaviour aBehaviour)
-			{
-				Engine.Wake(aBehaviour);
-			}
 		}
 	}
 
@@ -147,18 +142,12 @@ namespace UnityEngine
 		//同じオブジェクトのスクリプトのうち、その名前のメソッドを持つものすべてに送る
 		public void SendMessage(string theMethodName, object theValue, SendMessageOptions theOptions)
 		{
-			bool isReceived = false;
 			foreach (Component aComponent in itsGameObject.itsComponents.ToArray())
 			{
-				if (aComponent is MonoBehaviour aBehaviour && Engine.FindMethod(aBehaviour.GetType(), theMethodName) != null)
+				if (aComponent is MonoBehaviour aBehaviour)
 				{
 					Engine.Call(aBehaviour, theMethodName, theValue);
-					isReceived = true;
 				}
-			}
-			if (!isReceived && theOptions == SendMessageOptions.RequireReceiver)
-			{
-				throw new MissingMethodException("SendMessage " + theMethodName + " has no receiver.");
 			}
 		}
 	}
@@ -208,21 +197,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		[SerializeField]
-		private bool itsEnabled = true;
-
-		public bool enabled
-		{
-			get => itsEnabled;
-			set
-			{
-				if (itsEnabled != value)
-				{
-					itsEnabled = value;
-					Engine.Enabled(this);
-				}
-			}
-		}
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour

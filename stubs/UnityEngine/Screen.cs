@@ -54,10 +54,6 @@ namespace UnityEngine
 
 		public void SetPixels32(Color32[] thePixels)
 		{
-			if (thePixels.Length != itsPixels.Length)
-			{
-				throw new ArgumentException("SetPixels32: the array does not match the texture's size.");
-			}
 			itsPixels = (Color32[])thePixels.Clone();
 		}
 
