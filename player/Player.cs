@@ -130,6 +130,13 @@ public class Player
 		Selectable aSelectable = (Selectable)aButton ?? aToggle;
 		if (aSelectable)
 		{
+			//人のマウスと同じく、まずポインタをその上（コライダの場所）に動かす。ポインタはそこに残る
+			Collider2D aCollider = aSelectable.GetComponentsInChildren<Collider2D>(false).FirstOrDefault();
+			if (aCollider)
+			{
+				Engine.SetMouse(Camera.main.WorldToScreenPoint(aCollider.transform.position), false);
+				Frame();
+			}
 			//UIのイベントシステムと同じく、アクティブで操作可能なときだけ
 			if (anObject.activeInHierarchy && aSelectable.interactable)
 			{
@@ -141,6 +148,7 @@ public class Player
 				{
 					aToggle.isOn = !aToggle.isOn;
 				}
+				Frame();
 			}
 			return "";
 		}

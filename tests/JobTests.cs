@@ -181,7 +181,9 @@ public class JobTests : GameTest
 	public void RecordButton_OpensAndClosesThePanel()
 	{
 		Launch();
-		Assert.Contains("record panel: 1) blank", Do("click RecordButton", "show"));
+		string aScreen = Do("click RecordButton", "show");
+		Assert.Contains("record panel: 1) blank", aScreen);
+		Assert.Contains("no marker", aScreen);
 		Assert.DoesNotContain("record panel", Do("click RecordPanel/CloseButton", "show"));
 	}
 
@@ -245,10 +247,12 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Cursor_IsTheHandOnlyOverABowlThatCanBeClicked()
+	public void Cursor_IsTheHandOverWhatCanBeClickedAndNoOverWhatIsDisabled()
 	{
 		Launch();
-		Do("click StartButton");
+		Assert.Contains("cursor hand", Do("click RecordButton", "show"));
+		Assert.Contains("cursor no", Do("click StartButton", "wait 0.2", "show"));
+		Assert.Contains("cursor no", Do("click HelpButton", "click PageButton2", "show"));
 		Pick(true);
 		string aScreen = Show();
 		Assert.Contains("cursor arrow", aScreen);
