@@ -212,11 +212,15 @@ public class JobTests : GameTest
 		Assert.Contains("window 960x720,", aScreen);
 		Assert.Contains("[640×480 off enabled] [960×720 on disabled]", aScreen);
 		aScreen = Do("click FullScreen", "wait 1", "show");
-		Assert.Contains("window 1920x1080 full screen", aScreen);
+		Assert.Contains("window 1440x1080 full screen", aScreen);
 		Assert.Contains("[Full Screen on disabled]", aScreen);
-		Assert.Contains("viewport 0.125 0 0.75 1", aScreen);
+		Assert.Contains("viewport 0 0 1 1", aScreen);
 		aScreen = Do("resize 800 500", "wait 1", "show");
-		Assert.Contains("[Full Screen off enabled] [800×500* on disabled]\n  Fit enabled", aScreen);
+		Assert.Contains("[Full Screen off enabled] [800×500* on disabled]\n  Fit enabled, Reset enabled, viewport 0.083 0 0.833 1", aScreen);
+		//倍率0（基準サイズのモード）でも、フィットは倍率1と同じ
+		ScreenManager.FitWindow(0);
+		Assert.Contains("window 664x498,", Do("wait 1", "show"));
+		Do("resize 800 500", "wait 1");
 		aScreen = Do("click FitButton", "wait 1", "show");
 		Assert.Contains("window 664x498,", aScreen);
 		Assert.Contains("[664×498* on disabled]\n  Fit disabled, Reset enabled, viewport 0 0 1 1", aScreen);

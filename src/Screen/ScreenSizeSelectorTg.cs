@@ -117,7 +117,7 @@ public class ScreenSizeSelectorTg : MonoBehaviour
 				itsWindowSizeToggle[itsEntryCount - 1].gameObject.SetActive(true);
 			}
 			itsUnknownText.text = aSize[0].ToString() + "×" + aSize[1].ToString() + "*";
-			bool aState = !ScreenManager.GetFitState();
+			bool aState = isOperationAvail && !ScreenManager.GetFitState();
 			if (itsFitButtonSwitcher) {
 				itsFitButtonSwitcher.SetInteractable(aState);
 			}

@@ -71,6 +71,7 @@ public class AlphaTextureUtil
     }
     else
     {
+      Object.Destroy(theARGBTexture);
       theARGBTexture = null;
     }
 

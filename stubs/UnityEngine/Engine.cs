@@ -310,6 +310,10 @@ namespace UnityEngine
 				aComponent.gameObject.itsComponents.Remove(aComponent);
 				aComponent.isDestroyed = true;
 			}
+			else
+			{
+				theObject.isDestroyed = true;
+			}
 		}
 
 		//スクリプトのメッセージ用メソッド（private も含む、引数は0か1個）

@@ -167,6 +167,8 @@ namespace UnityEngine
 		public static float Pow(float theValue, float thePower) => MathF.Pow(theValue, thePower);
 
 		public static int Max(int a, int b) => Math.Max(a, b);
+
+		public static int Min(int a, int b) => Math.Min(a, b);
 	}
 
 	public static class Random

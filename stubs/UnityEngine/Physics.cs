@@ -72,9 +72,15 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 	}
 
+	public struct Ray
+	{
+		public Vector3 origin;
+		public Vector3 direction;
+	}
+
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 theOrigin, Vector3 theDirection, out RaycastHit theHit, float theMaxDistance)
+		public static bool Raycast(Ray theRay, out RaycastHit theHit, float theMaxDistance)
 		{
 			theHit = new RaycastHit();
 			return false;

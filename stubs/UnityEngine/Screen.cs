@@ -129,6 +129,12 @@ namespace UnityEngine
 				aCenter.z + thePosition.z);
 		}
 
+		//平行投影だけ：画面の点の下からカメラの向きへ
+		public Ray ScreenPointToRay(Vector3 thePosition)
+		{
+			return new Ray { origin = ScreenToWorldPoint(new Vector3(thePosition.x, thePosition.y, 0f)), direction = transform.forward };
+		}
+
 		public Vector3 WorldToScreenPoint(Vector3 thePosition)
 		{
 			Vector3 aCenter = transform.position;

@@ -106,7 +106,7 @@ public class MouseClickDispatcher : MonoBehaviour
 				for(i = 0; i < itsCameraCount3D; i++)
 				{
 					RaycastHit theHit;
-					if(itsCamera3D[i].enabled && Physics.Raycast(itsCamera3D[i].ScreenToWorldPoint(Input.mousePosition), itsCamera3D[i].transform.forward, out theHit, 30f))
+					if(itsCamera3D[i].enabled && Physics.Raycast(itsCamera3D[i].ScreenPointToRay(Input.mousePosition), out theHit, 30f))
 					{
 						if(theHit.collider)
 						{

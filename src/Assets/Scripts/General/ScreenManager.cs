@@ -83,6 +83,7 @@ public class ScreenManager : MonoBehaviour
 		
 		while(true)
 		{
+			if(!Screen.fullScreen){ itsFullscreenFlag = false; }
 			if(Screen.fullScreen && !itsFullscreenFlag)
 			{
 				//外部からフルスクリーンにされた場合
@@ -173,7 +174,8 @@ public class ScreenManager : MonoBehaviour
 
 		int theWidth = itsScreenResolution.width / itsUnitWidth / theFitScale * theFitScale;
 		int theHeight = itsScreenResolution.height / itsUnitHeight / theFitScale * theFitScale;
-		Screen.SetResolution(itsUnitWidth * theWidth, itsUnitHeight * theHeight, true);
+		int theRate = Mathf.Min(theWidth, theHeight);
+		Screen.SetResolution(itsUnitWidth * theRate, itsUnitHeight * theRate, true);
 		itsFullscreenFlag = true;
 	}
 	
@@ -204,7 +206,7 @@ public class ScreenManager : MonoBehaviour
 				itsCurrentHeight / itsUnitHeight :
 				itsCurrentWidth / itsUnitWidth;
 
-			theRate = theRate / theFitScale * theFitScale;
+			if(1 < theFitScale){ theRate = theRate / theFitScale * theFitScale; }
 			Screen.SetResolution(itsUnitWidth * theRate, itsUnitHeight * theRate, Screen.fullScreen);
 		}
 	}
