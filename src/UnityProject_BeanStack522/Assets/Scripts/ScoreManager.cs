@@ -45,10 +45,10 @@ public class ScoreManager : MonoBehaviour {
             int     inScore = itsScoreOffset - theScore;
             if ( itsScoreTable.TestScore( inScore ) ) {
                     var     theUpdate = itsScoreTable.GetUpdate();
-                    if ( ! theUpdate.Item2 ) {
-                            for ( int  i = theUpdate.Item1; i < 8; i++ ) {
-                                    int     theScore2 = itsScoreTable[ i ];
-                                    if ( 0 < theScore2 ) {
+                    if ( ! theUpdate.duplicate ) {
+                            for ( int  i = theUpdate.index; i < 8; i++ ) {
+                                    int     theRecord = itsScoreTable[ i ];
+                                    if ( 0 < theRecord ) {
                                             itsHighScoreDisplay[i].SetValue( itsScoreOffset - itsScoreTable[i] );
                                             if ( itsHighScoreCount <= i ) {
                                                     itsHighScoreDisplay[ i ].transform.Find( "Dot" ).gameObject.SetActive( true );
@@ -58,7 +58,7 @@ public class ScoreManager : MonoBehaviour {
                             }
                             itsUserData.WriteBytes( itsScoreTable.MakeByteArrey( itsBitWidth ) );
                     }
-                    itsRecordPrevTransform.localPosition = itsRecordPrevBase - new Vector3( 0, 30 * theUpdate.Item1, 0 );
+                    itsRecordPrevTransform.localPosition = itsRecordPrevBase - new Vector3( 0, 30 * theUpdate.index, 0 );
                     itsRecordPrevTransform.gameObject.SetActive( true );
                     itsRecordUpMark.SetActive( true );
                     itsSettingManager.OpenRecord();
