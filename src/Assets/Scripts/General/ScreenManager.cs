@@ -121,7 +121,7 @@ public class ScreenManager : MonoBehaviour
 	{
 		itsCurrentAspect = 90f * itsCurrentWidth / itsCurrentHeight;
 		
-		itsAspectScale = (float)(itsCurrentAspect / itsBaseAspect);
+		itsAspectScale = itsCurrentAspect / itsBaseAspect;
 		
 		//画面比が基準と同じだった場合はビューポート調整用のカメラを無効にする
 		if(itsAspectScale == 1f)
