@@ -13,7 +13,6 @@ public class HelpSpriteSetup : MonoBehaviour
   {
     var theButtonSprites = DialogSpriteProvider.GetButtons();
     var theTabLabels = DialogSpriteProvider.GetTabLabel();
-    var theFrames = DialogSpriteProvider.GetFrame();
     var theTabLine = DialogSpriteProvider.GetTabLine();
 
     var theHelpPanel = transform.Find("HelpPanel");
