@@ -12,8 +12,8 @@ using UnityEngine.Assertions;
 public static class BitArrayUtil
 {
   // 組み込み型でないものは readonly を付けるほうがよい
-  private static readonly byte[] theBitTableP = { 1, 2, 4, 8, 16, 32, 64, 128 };
-  private static readonly byte[] theBitTableN = { 254, 253, 251, 247, 239, 223, 191, 127 };
+  private static readonly byte[] itsBitTableP = { 1, 2, 4, 8, 16, 32, 64, 128 };
+  private static readonly byte[] itsBitTableN = { 254, 253, 251, 247, 239, 223, 191, 127 };
 
   //--- public methods -------------------------
 
@@ -35,11 +35,11 @@ public static class BitArrayUtil
     {
       if (theValue)
       {
-        theByteArrey[aByteIndex] |= theBitTableP[aBitPosition];
+        theByteArrey[aByteIndex] |= itsBitTableP[aBitPosition];
       }
       else
       {
-        theByteArrey[aByteIndex] &= theBitTableN[aBitPosition];
+        theByteArrey[aByteIndex] &= itsBitTableN[aBitPosition];
       }
     }
     else
@@ -65,7 +65,7 @@ public static class BitArrayUtil
 
     if (theByteIndex < theByteArrey.Length)
     {
-      theValue = 0 < (theByteArrey[theByteIndex] & theBitTableP[theBitPosition]);
+      theValue = 0 < (theByteArrey[theByteIndex] & itsBitTableP[theBitPosition]);
     }
     else
     {

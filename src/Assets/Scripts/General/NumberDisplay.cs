@@ -168,17 +168,17 @@ public class NumberDisplay : MonoBehaviour
 		int theCurrent = Mathf.Abs(itsValue);
 		int i;
 		bool isBlankFlag = false;
-		bool itsMinusFlag = (itsValue < 0);
+		bool isMinusFlag = (itsValue < 0);
 		for(i = 0; i < itsDigitLength; i++)
 		{
 			//10の位以上にゼロが充てられてしまうので、ゼロサプレス
 			if(theCurrent == 0 && itsDisplayZero <= i){ isBlankFlag = true; }
 			if(isBlankFlag)
 			{
-				if(itsMinusFlag)
+				if(isMinusFlag)
 				{
 					itsDigitIndex[i] = 10;
-					itsMinusFlag = false;
+					isMinusFlag = false;
 				}else{
 					itsDigitIndex[i] = 11;
 				}
