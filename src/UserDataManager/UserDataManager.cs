@@ -15,9 +15,9 @@ public class UserDataManager : MonoBehaviour
 	void Awake()
 	{
 		string aUsersFolderPath =  System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-		bool isDefaultFooler = ((Application.platform == RuntimePlatform.OSXPlayer) || (Application.platform == RuntimePlatform.OSXEditor));
+		bool isDocumentsFolder = ((Application.platform == RuntimePlatform.OSXPlayer) || (Application.platform == RuntimePlatform.OSXEditor));
 		string anAppDataFolderPath;
-		if (isDefaultFooler) {
+		if (isDocumentsFolder) {
 			string aDocuments = Path.Combine(aUsersFolderPath, "Documents");
 			anAppDataFolderPath = Directory.Exists(aDocuments) ? aDocuments : aUsersFolderPath;
 		}
@@ -36,7 +36,7 @@ public class UserDataManager : MonoBehaviour
 		if (itsFolderPath != "" && itsFileName != "") {
 			itsFilePath = Path.Combine(itsFolderPath, itsFileName);
 			itsFileAvailFlag = true;
-			if (isDefaultFooler && !File.Exists(itsFilePath)) {
+			if (isDocumentsFolder && !File.Exists(itsFilePath)) {
 				string aTopFolderPath = Path.Combine(Path.Combine(aUsersFolderPath, "fenrilix"), itsFolderName);
 				string anOldFilePath = Path.Combine(aTopFolderPath, itsFileName);
 				if (File.Exists(anOldFilePath)) {
