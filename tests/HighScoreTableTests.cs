@@ -55,18 +55,18 @@ public class HighScoreTableTests
 	}
 
 	[Fact]
-	public void ByteArrey_KeepsEachScoreIn14BitsAndLoadsThemBack()
+	public void ByteArray_KeepsEachScoreIn14BitsAndLoadsThemBack()
 	{
-		byte[] aBytes = Table(16383, 10912, 1).MakeByteArrey(14);
+		byte[] aBytes = Table(16383, 10912, 1).MakeByteArray(14);
 		Assert.Equal(14, aBytes.Length);
 		Assert.Equal(new byte[] { 0xFF, 0x7F }, aBytes[..2]);
 		var aLoaded = new HighScoreTable(8);
-		aLoaded.LoadByteArrey(aBytes, 14);
+		aLoaded.LoadByteArray(aBytes, 14);
 		Assert.Equal(new[] { 16383, 10912, 1, 0, 0, 0, 0, 0 }, Rows(aLoaded));
 	}
 
 	[Fact]
-	public void LoadByteArrey_DropsEverythingFromTheFirstScoreOutOfOrder()
+	public void LoadByteArray_DropsEverythingFromTheFirstScoreOutOfOrder()
 	{
 		byte[] aBytes = new byte[14];
 		int[] aScores = { 900, 800, 850, 700, 600, 0, 0, 0 };
@@ -75,9 +75,9 @@ public class HighScoreTableTests
 			BitArrayUtil.SetInt(aBytes, i * 14, 14, aScores[i]);
 		}
 		HighScoreTable aTable = Table(5, 4);
-		aTable.LoadByteArrey(aBytes, 14);
+		aTable.LoadByteArray(aBytes, 14);
 		Assert.Equal(new[] { 900, 800, 0, 0, 0, 0, 0, 0 }, Rows(aTable));
-		aTable.LoadByteArrey(null, 14);
+		aTable.LoadByteArray(null, 14);
 		Assert.Equal(new int[8], Rows(aTable));
 	}
 

@@ -158,7 +158,7 @@ public class JobTests : GameTest
 			aTable.TestScore(10922 - (10 + i));
 		}
 		Directory.CreateDirectory(Path.GetDirectoryName(itsRecordPath));
-		byte[] aSaved = aTable.MakeByteArrey(14);
+		byte[] aSaved = aTable.MakeByteArray(14);
 		File.WriteAllBytes(itsRecordPath, aSaved);
 		Launch();
 		Assert.Contains("1) 1.0 2) 1.1 3) 1.2 4) 1.3 5) 1.4 6) 1.5 7) 1.6 8) 1.7,", Records(Do("click RecordButton", "show")));

@@ -20,26 +20,26 @@ public static class BitArrayUtil
   /// <summary>
   /// バイト配列の指定位置に、指定値を設定する。
   /// </summary>
-  /// <param name="theByteArrey">バイト配列</param>
+  /// <param name="theByteArray">バイト配列</param>
   /// <param name="thePosition">指定位置</param>
   /// <param name="theValue">指定値</param>
   public static void SetBit(
-    byte[] theByteArrey,
+    byte[] theByteArray,
     int thePosition,
     bool theValue)
   {
     int aByteIndex = thePosition / 8;
     int aBitPosition = thePosition % 8;
 
-    if (aByteIndex < theByteArrey.Length)
+    if (aByteIndex < theByteArray.Length)
     {
       if (theValue)
       {
-        theByteArrey[aByteIndex] |= itsBitTableP[aBitPosition];
+        theByteArray[aByteIndex] |= itsBitTableP[aBitPosition];
       }
       else
       {
-        theByteArrey[aByteIndex] &= itsBitTableN[aBitPosition];
+        theByteArray[aByteIndex] &= itsBitTableN[aBitPosition];
       }
     }
     else
@@ -51,11 +51,11 @@ public static class BitArrayUtil
   /// <summary>
   /// バイト配列から指定位置の１ビットを取り出して返す。
   /// </summary>
-  /// <param name="theByteArrey">バイト配列</param>
+  /// <param name="theByteArray">バイト配列</param>
   /// <param name="thePosition">指定位置</param>
   /// <returns>指定値</returns>
   public static bool GetBit(
-    byte[] theByteArrey,
+    byte[] theByteArray,
     int thePosition)
   {
     bool theValue = false;
@@ -63,9 +63,9 @@ public static class BitArrayUtil
     var theByteIndex = thePosition / 8;
     var theBitPosition = thePosition % 8;
 
-    if (theByteIndex < theByteArrey.Length)
+    if (theByteIndex < theByteArray.Length)
     {
-      theValue = 0 < (theByteArrey[theByteIndex] & itsBitTableP[theBitPosition]);
+      theValue = 0 < (theByteArray[theByteIndex] & itsBitTableP[theBitPosition]);
     }
     else
     {
@@ -77,12 +77,12 @@ public static class BitArrayUtil
   /// <summary>
   /// 整数値を指定された長さでバイト配列格納する。
   /// </summary>
-  /// <param name="theByteArrey">バイト配列</param>
+  /// <param name="theByteArray">バイト配列</param>
   /// <param name="thePosition">指定位置</param>
   /// <param name="theLength">long 以下の長さ</param>
   /// <param name="theValue">整数値</param>
   public static void SetInt(
-    byte[] theByteArrey,
+    byte[] theByteArray,
     int thePosition,
     int theLength,
     int theValue)
@@ -92,7 +92,7 @@ public static class BitArrayUtil
 
     for (int i = 0; i < theLength; i++)
     {
-      SetBit(theByteArrey, aPosition - i, (0 < aValue % 2));
+      SetBit(theByteArray, aPosition - i, (0 < aValue % 2));
       aValue /= 2;
     }
   }
@@ -100,12 +100,12 @@ public static class BitArrayUtil
   /// <summary>
   /// バイト配列に格納された整数を指定された長さで取り出す。
   /// </summary>
-  /// <param name="theByteArrey">バイト配列</param>
+  /// <param name="theByteArray">バイト配列</param>
   /// <param name="thePosition">指定位置</param>
   /// <param name="theLength">long 以下の長さ</param>
   /// <returns>整数値</returns>
   public static int GetInt(
-    byte[] theByteArrey,
+    byte[] theByteArray,
     int thePosition,
     int theLength)
   {
@@ -114,7 +114,7 @@ public static class BitArrayUtil
     for (int i = 0; i < theLength; i++)
     {
       aResult *= 2;
-      if (GetBit(theByteArrey, thePosition + i))
+      if (GetBit(theByteArray, thePosition + i))
       {
         aResult++;
       }

@@ -112,22 +112,22 @@ public class HighScoreTable
   /// <summary>
   /// バイト配列から読み込む。
   /// </summary>
-  /// <param name="theByteArrey">バイト配列</param>
+  /// <param name="theByteArray">バイト配列</param>
   /// <param name="theUnitLength">１レコードのビット長さ</param>
-  public void LoadByteArrey(byte[] theByteArrey, int theUnitLength)
+  public void LoadByteArray(byte[] theByteArray, int theUnitLength)
   {
-    if (theByteArrey == null)
+    if (theByteArray == null)
     {
       ClearTable();
       return;
     }
 
-    int aRecordCount = theByteArrey.Length * 8 / theUnitLength;
+    int aRecordCount = theByteArray.Length * 8 / theUnitLength;
     for (int i = 0; i < itsLength; i++)
     {
       if (i < aRecordCount)
       {
-        itsTable[i] = BitArrayUtil.GetInt(theByteArrey, i * theUnitLength, theUnitLength);
+        itsTable[i] = BitArrayUtil.GetInt(theByteArray, i * theUnitLength, theUnitLength);
         if (0 < i && itsTable[i - 1] <= itsTable[i])
         {
           itsTable[i] = 0;
@@ -144,14 +144,14 @@ public class HighScoreTable
   /// バイト配列に記録する。
   /// </summary>
   /// <returns>記録したバイト配列</returns>
-  public byte[] MakeByteArrey(int theUnitLength)
+  public byte[] MakeByteArray(int theUnitLength)
   {
-    byte[] aByteArrey = new byte[(itsLength * theUnitLength + 7) / 8];
+    byte[] aByteArray = new byte[(itsLength * theUnitLength + 7) / 8];
 
     for (int i = 0; i < itsLength; i++)
     {
-      BitArrayUtil.SetInt(aByteArrey, i * theUnitLength, theUnitLength, itsTable[i]);
+      BitArrayUtil.SetInt(aByteArray, i * theUnitLength, theUnitLength, itsTable[i]);
     }
-    return aByteArrey;
+    return aByteArray;
   }
 }

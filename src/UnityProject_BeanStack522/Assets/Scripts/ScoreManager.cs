@@ -23,7 +23,7 @@ public class ScoreManager : MonoBehaviour {
             byte[]  theData = itsUserData.ReadBytes();
             if ( theData != null ) {                        // -> data found
                     if ( theData.Length == itsBitWidth * 8 / 8 ) {      // -> proper size
-                            itsScoreTable.LoadByteArrey( theData, itsBitWidth );
+                            itsScoreTable.LoadByteArray( theData, itsBitWidth );
                             for ( int  i = 0; i < 8; i++ ) {
                                     int     theScore = itsScoreTable[ i ];
                                     if ( 0 < theScore ) {
@@ -56,7 +56,7 @@ public class ScoreManager : MonoBehaviour {
                                             }
                                     }
                             }
-                            itsUserData.WriteBytes( itsScoreTable.MakeByteArrey( itsBitWidth ) );
+                            itsUserData.WriteBytes( itsScoreTable.MakeByteArray( itsBitWidth ) );
                     }
                     itsRecordPrevTransform.localPosition = itsRecordPrevBase - new Vector3( 0, 30 * theUpdate.index, 0 );
                     itsRecordPrevTransform.gameObject.SetActive( true );
