@@ -51,12 +51,12 @@ public class GameBowlController : MonoBehaviour {
             itsClickSignal = theClickSignal;
             {
                     Transform theTransform = transform;
-                    void    MakeBean( int bw, float thePosX, float thePosY ) {
+                    void    MakeBean( int theIndex, float thePosX, float thePosY ) {
                             GameObject go = Instantiate( theBeanPrefab, theTransform );
-                            go.name = "Bean_" + bw.ToString( "D2" );
+                            go.name = "Bean_" + theIndex.ToString( "D2" );
                             go.transform.localPosition = new Vector3( thePosX, thePosY, -0.1f );
-                            itsBean[bw] = go.GetComponent< GameBeanAction >();
-                            itsBean[bw].ShowBean( false );
+                            itsBean[theIndex] = go.GetComponent< GameBeanAction >();
+                            itsBean[theIndex].ShowBean( false );
                     }
                     MakeBean(  0, -0.11547f, -0.2f );
                     MakeBean(  1,  0.0f,     -0.2f );
